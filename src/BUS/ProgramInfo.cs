@@ -108,7 +108,8 @@ namespace BUS
             TestingStartDate = DateTime.Parse(GetTagValue(line, "From"));
             TestingEndDate = DateTime.Parse(GetTagValue(line, "To"));
             status = GetTagValue(line, "Status");
-            result = line.IndexOf("<TestingMSE>") == -1 ? "" : line.Substring(line.IndexOf("<TestingMSE>"));
+            //the result tags follow the status
+            result = line.Substring(line.IndexOf("</Status>") + "</Status>".Length);
         }
 
         public static string GetResult()
