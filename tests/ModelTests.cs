@@ -53,12 +53,7 @@ namespace GUI.Tests
         [Fact]
         public void GaSearchStaysInItsRangesAndImproves()
         {
-            ProgramInfo.MinCPower = 0;
-            ProgramInfo.MaxCPower = 2;
-            ProgramInfo.MinGPower = -1;
-            ProgramInfo.MaxGPower = 1;
-            ProgramInfo.MinEPower = -5;
-            ProgramInfo.MaxEPower = -3;
+            SetSmallSettings();
             ProgramInfo.PopulationSize = 5;
             ProgramInfo.MaxIteration = 4;
             Parameter best = GaSearch.Search(_x, _y, "ga.txt");
@@ -69,7 +64,7 @@ namespace GUI.Tests
             {
                 Assert.InRange(generations[i][1], 0, 2);
                 Assert.InRange(generations[i][2], -1, 1);
-                Assert.InRange(generations[i][3], -5, -3);
+                Assert.InRange(generations[i][3], -5, -4);
                 Assert.True(i == 0 || generations[i][4] <= generations[i - 1][4]);
             }
             Assert.Equal(Math.Pow(2, generations[3][1]), best.C, 9);

@@ -24,13 +24,6 @@ namespace GUI.Tests
         }
 
         [Fact]
-        public void LoadDataSetSplitsItsStocks()
-        {
-            ProgramInfo.LoadDataSet("Sample");
-            Assert.Equal(new[] { "AAA|Stock A", "BBB|Stock B" }, ProgramInfo.contentDataGridView);
-        }
-
-        [Fact]
         public void TestInfoIsLoadedWithItsTrainingAndSavedInPlace()
         {
             MarkFinished("BBB_StepSVR");

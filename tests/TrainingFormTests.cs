@@ -29,7 +29,7 @@ namespace GUI.Tests
             _form.Show();
         }
 
-        private void SetSmallSettings()
+        private void EnterSmallSettings()
         {
             string[] settings = { "tbxMinCPower", "0", "tbxMaxCPower", "1", "tbxMinGPower", "-1", "tbxMaxGPower", "0",
                 "tbxMinEPower", "-5", "tbxMaxEPower", "-5", "tbxMaxEpoch", "50", "tbxPopulationSize", "3", "tbxMaxIteration", "2" };
@@ -75,7 +75,7 @@ namespace GUI.Tests
         public void StartTrainsTheChosenRowsAndFinishes(string name, string searchLog)
         {
             Open(name);
-            SetSmallSettings();
+            EnterSmallSettings();
             Find<DateTimePicker>(_form, "dtpFrom").Value = new DateTime(2025, 1, 4);
             StartAndWait();
 
@@ -93,7 +93,7 @@ namespace GUI.Tests
         public void CrossValidationBoxSwitchesTheSearchScoring()
         {
             Open("AAA_SVR");
-            SetSmallSettings();
+            EnterSmallSettings();
             CheckBox box = Find<CheckBox>(_form, "ckbUseCrossValidation");
             box.Checked = false;
             StartAndWait();

@@ -110,24 +110,32 @@ namespace GUI.Tests
         }
 
         /// <summary>
-        /// Trains a sample training through the BUS with small settings.
+        /// Small search ranges and short searches, for the whole training set.
         /// </summary>
-        public static void Train(string name)
+        public static void SetSmallSettings()
         {
-            ProgramInfo.LoadTrainInfo(name);
             ProgramInfo.TrainingStartDate = new DateTime(2025, 1, 2);
             ProgramInfo.TrainingEndDate = new DateTime(2025, 3, 12);
             ProgramInfo.MinCPower = 0;
             ProgramInfo.MaxCPower = 2;
-            ProgramInfo.MinGPower = -2;
-            ProgramInfo.MaxGPower = 0;
-            ProgramInfo.MinEPower = -6;
-            ProgramInfo.MaxEPower = -6;
+            ProgramInfo.MinGPower = -1;
+            ProgramInfo.MaxGPower = 1;
+            ProgramInfo.MinEPower = -5;
+            ProgramInfo.MaxEPower = -4;
             ProgramInfo.LearningRate = 0.5;
             ProgramInfo.Momentum = 0.03;
             ProgramInfo.MaxEpoch = 300;
             ProgramInfo.PopulationSize = 4;
             ProgramInfo.MaxIteration = 2;
+        }
+
+        /// <summary>
+        /// Trains a sample training through the BUS with small settings.
+        /// </summary>
+        public static void Train(string name)
+        {
+            ProgramInfo.LoadTrainInfo(name);
+            SetSmallSettings();
             MainTrainingBUS trainer = new MainTrainingBUS();
             trainer.LoadData();
             trainer.Scale();
