@@ -114,7 +114,7 @@ namespace GUI
             dtgTest.Columns.Add(dtgResultButton);
 
             DataGridViewButtonColumn dtgGraphButton = new DataGridViewButtonColumn();
-            dtgGraphButton.HeaderText = "Result";
+            dtgGraphButton.HeaderText = "Graph";
             dtgGraphButton.Width = 45;
             dtgTest.Columns.Add(dtgGraphButton);
 
@@ -136,7 +136,8 @@ namespace GUI
 
         private void timer1_Tick(object sender, EventArgs e)
         {
-            if(!isLoad)
+            // While a worker runs, it reloads the grid itself between its tests.
+            if(!isLoad || (sender == timer1 && _thread != null && _thread.IsAlive))
             {
                 return;
             }
@@ -185,6 +186,11 @@ namespace GUI
             {
                 EndThread();
             }
+            SVM.GridSearch.BeginIterationEvent -= BeginIterationEvent;
+            SVM.GridSearch.EndIterationEvent -= EndIterationEvent;
+            GaSearch.BeginIterationEvent -= BeginIterationEvent;
+            GaSearch.EndIterationEvent -= EndIterationEvent;
+            MainTestingBUS.StartStep -= MainTestingBUS_EndStep;
         }
 
         private void EndThread()
@@ -229,17 +235,21 @@ namespace GUI
             while (true)
             {
                 int i;
-                for (i = 0; i < dtgTest.RowCount; i++)
+                // The grid belongs to the UI thread, so this worker reads and changes it through Invoke.
+                for (i = 0; i < (int)this.Invoke(new Func<int>(() => dtgTest.RowCount)); i++)
                 {
-                    if (dtgTest.Rows[i].Cells[3].Value.ToString() == "Waiting")
+                    if (this.Invoke(new Func<object>(() => dtgTest.Rows[i].Cells[3].Value)).ToString() == "Waiting")
                     {
-                        if (i > 2)
+                        this.Invoke((MethodInvoker)delegate
                         {
-                            dtgTest.FirstDisplayedScrollingRowIndex = i - 2;
-                        }
-                        dtgTest.Rows[i].Cells[3].Value = "Testing";
+                            if (i > 2)
+                            {
+                                dtgTest.FirstDisplayedScrollingRowIndex = i - 2;
+                            }
+                            dtgTest.Rows[i].Cells[3].Value = "Testing";
+                        });
 
-                        string curTestingName = dtgTest.Rows[i].Cells[0].Value.ToString();
+                        string curTestingName = this.Invoke(new Func<object>(() => dtgTest.Rows[i].Cells[0].Value)).ToString();
                         ProgramInfo.LoadTestInfo(curTestingName);
 
                         Tester = new MainTestingBUS();
@@ -266,11 +276,11 @@ namespace GUI
                         ProgramInfo.DeleteTestInfo(curTestingName);
                         ProgramInfo.SaveTestInfo(curTestingName);// Write File
                         isLoad = true;
-                        Thread.Sleep(1000);
+                        this.Invoke(new EventHandler(timer1_Tick), this, EventArgs.Empty);
                         break;
                     }
                 }
-                if (i >= dtgTest.RowCount)
+                if (i >= (int)this.Invoke(new Func<int>(() => dtgTest.RowCount)))
                 {
                     break;
                 }
@@ -281,6 +291,10 @@ namespace GUI
 
         private void dtgTest_CellClick(object sender, DataGridViewCellEventArgs e)
         {
+            if (e.RowIndex < 0)
+            {
+                return;
+            }
             if (e.ColumnIndex == dtgTest.Columns.Count - 2)
             {
                 if (_thread != null && _thread.IsAlive)
@@ -328,7 +342,8 @@ namespace GUI
         public void CopyModelforApp()
         {
             EnableControls(false);
-            ProgramInfo.LoadDataSet(cmbDataSet.SelectedItem.ToString());
+            string dataSetName = (string)this.Invoke(new Func<string>(() => cmbDataSet.SelectedItem.ToString()));
+            ProgramInfo.LoadDataSet(dataSetName);
             string [] stockInfor = ProgramInfo.contentDataGridView;
             List<string> stockIdList = new List<string>();
             for (int i = 0; i < stockInfor.Length; i++)
@@ -347,7 +362,7 @@ namespace GUI
                     {
                         continue;
                     }
-                    if (ProgramInfo.GetTagValue(testInfoList[j], "DataSetName") != cmbDataSet.SelectedItem.ToString())
+                    if (ProgramInfo.GetTagValue(testInfoList[j], "DataSetName") != dataSetName)
                     {
                         continue;
                     }

@@ -66,11 +66,16 @@ namespace GUI.Tests
             List<string> steps = new List<string>();
             MainTestingBUS.StartStep += (curStep, numSteps) => steps.Add(curStep + "/" + numSteps);
             Open(4);
+            int uiThread = Thread.CurrentThread.ManagedThreadId;
+            List<int> gridThreads = new List<int>();
+            _grid.CellValueChanged += (sender, e) => gridThreads.Add(Thread.CurrentThread.ManagedThreadId);
 
             Find<Button>(_form, "btnTest").PerformClick();
             WaitForButtons();
 
             Assert.Equal(new[] { "1/3", "2/3", "3/3" }, steps);
+            Assert.NotEmpty(gridThreads);
+            Assert.All(gridThreads, id => Assert.Equal(uiThread, id));
             foreach (string name in names)
             {
                 ProgramInfo.LoadTestInfo(name);
@@ -79,6 +84,41 @@ namespace GUI.Tests
                 Assert.NotEqual("", ProgramInfo.GetTagValue(ProgramInfo.result, "TestingMSE"));
                 Assert.NotEqual("", ProgramInfo.GetTagValue(ProgramInfo.result, "TestingHitRate"));
             }
+        }
+
+        [Fact]
+        public void ChoosingAnotherSetWhileTestingKeepsTheTestOfTheFirst()
+        {
+            Train("BBB_StepSVR");
+            MarkFinished("AAA_ANN", "1.000");
+            ProgramInfo.LoadTestInfo("AAA_ANN");
+            ProgramInfo.DataSetName = "Other";
+            ProgramInfo.DeleteTrainInfo("AAA_ANN");
+            ProgramInfo.SaveTrainInfo("AAA_ANN");
+            ProgramInfo.DeleteTestInfo("AAA_ANN");
+            ProgramInfo.SaveTestInfo("AAA_ANN");
+            File.AppendAllText(Path.Combine("Data", "DataSet.txt"), "<Name>Other</Name><Content>AAA|Stock A</Content>\n");
+            bool stepping = false;
+            ManualResetEvent chosen = new ManualResetEvent(false);
+            MainTestingBUS.StartStep += (curStep, numSteps) =>
+            {
+                stepping = true;
+                chosen.WaitOne(10000);
+            };
+            Open(1);
+
+            Find<Button>(_form, "btnTest").PerformClick();
+            Pump(() => stepping);
+            Find<ComboBox>(_form, "cmbDataSet").SelectedIndex = 1;
+            DateTime ticked = DateTime.Now.AddSeconds(1.5);
+            Pump(() => DateTime.Now > ticked);
+            chosen.Set();
+            WaitForButtons();
+
+            string test = ProgramInfo.GetListTestInfo().Single(line => ProgramInfo.GetTagValue(line, "Name") == "BBB_StepSVR");
+            Assert.Equal("Sample", ProgramInfo.GetTagValue(test, "DataSetName"));
+            Assert.Equal("BBB", ProgramInfo.GetTagValue(test, "StockID"));
+            Assert.True(File.Exists(Path.Combine("Model", "BBB_StepSVR_Predict.txt")));
         }
 
         [Fact]
