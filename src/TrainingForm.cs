@@ -617,6 +617,7 @@ namespace GUI
             {
                 lineStr = streamReader.ReadLine();
             }
+            streamReader.Close();
             temp = lineStr.Split(',');
             DateTime dtTemp2 = Convert.ToDateTime(temp[0]);
             dtpFrom.Value = dtTemp;
@@ -827,6 +828,10 @@ namespace GUI
             {
                 EndThread();
             }
+            SVM.GridSearch.BeginIterationEvent -= BeginIterationEvent;
+            SVM.GridSearch.EndIterationEvent -= EndIterationEvent;
+            BUS.GaSearch.BeginIterationEvent -= BeginIterationEvent;
+            BUS.GaSearch.EndIterationEvent -= EndIterationEvent;
         }
 
         private void EndThread()
