@@ -565,7 +565,7 @@ namespace GUI
             this.MaximizeBox = false;
             this.Name = "TrainingForm";
             this.Text = "TrainningForm";
-            this.Load += new System.EventHandler(this.TrainningForm_Load);
+            this.Load += new System.EventHandler(this.TrainingForm_Load);
             this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.TrainingForm_FormClosed);
             this.gbSetting.ResumeLayout(false);
             this.gbSetting.PerformLayout();
@@ -609,8 +609,8 @@ namespace GUI
             int start = counts - 100; // 100 last
             lineStr = streamReader.ReadLine();
             lineStr = streamReader.ReadLine();
-            string[] temp = lineStr.Split(',');
-            DateTime dtTemp = Convert.ToDateTime(temp[0]);
+            string[] fields = lineStr.Split(',');
+            DateTime fromDate = Convert.ToDateTime(fields[0]);
             // Reads start - 1 more lines, so lineStr ends on the row numbered start, counting the
             // fourth line as row 1. With counts = 600, start = 500 and To is row 500's date.
             for (int i = 1; i < start; i++)
@@ -618,10 +618,10 @@ namespace GUI
                 lineStr = streamReader.ReadLine();
             }
             streamReader.Close();
-            temp = lineStr.Split(',');
-            DateTime dtTemp2 = Convert.ToDateTime(temp[0]);
-            dtpFrom.Value = dtTemp;
-            dtpTo.Value = dtTemp2;
+            fields = lineStr.Split(',');
+            DateTime toDate = Convert.ToDateTime(fields[0]);
+            dtpFrom.Value = fromDate;
+            dtpTo.Value = toDate;
             // Shows the computed count, not counts, because the To date excludes the last 100
             // rows.
             tbxNumDataPoints.Text = start.ToString();
@@ -629,9 +629,9 @@ namespace GUI
             tlsProgressBar.Value = 0;
         }
 
-        #region TrainningForm
+        #region TrainingForm
 
-        public void TrainningForm_Load(object sender, EventArgs e)
+        public void TrainingForm_Load(object sender, EventArgs e)
         {
             //search events
             SVM.GridSearch.BeginIterationEvent += BeginIterationEvent;
