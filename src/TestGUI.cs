@@ -17,7 +17,7 @@ namespace GUI
             InitializeComponent();
         }
 
-        private void MainTestingBUS_EndStep(int curStep, int numSteps)
+        private void MainTestingBUS_StartStep(int curStep, int numSteps)
         {
             SetTlsLabelText(tlsTestLabel1, "Current step: " + curStep + "/" + numSteps);
         }
@@ -122,7 +122,7 @@ namespace GUI
             SVM.GridSearch.EndIterationEvent += new SVM.GridSearch.EndIterationHander(EndIterationEvent);
             GaSearch.BeginIterationEvent += new GaSearch.BeginIterationHandler(BeginIterationEvent);
             GaSearch.EndIterationEvent += new GaSearch.EndIterationHander(EndIterationEvent);
-            MainTestingBUS.StartStep += new MainTestingBUS.StartStepHandler(MainTestingBUS_EndStep);
+            MainTestingBUS.StartStep += new MainTestingBUS.StartStepHandler(MainTestingBUS_StartStep);
 
             tlsTestLabel.Text = "";
             tlsTestLabel1.Text = "";
@@ -190,7 +190,7 @@ namespace GUI
             SVM.GridSearch.EndIterationEvent -= EndIterationEvent;
             GaSearch.BeginIterationEvent -= BeginIterationEvent;
             GaSearch.EndIterationEvent -= EndIterationEvent;
-            MainTestingBUS.StartStep -= MainTestingBUS_EndStep;
+            MainTestingBUS.StartStep -= MainTestingBUS_StartStep;
         }
 
         private void EndThread()
@@ -344,18 +344,18 @@ namespace GUI
             EnableControls(false);
             string dataSetName = (string)this.Invoke(new Func<string>(() => cmbDataSet.SelectedItem.ToString()));
             ProgramInfo.LoadDataSet(dataSetName);
-            string [] stockInfor = ProgramInfo.contentDataGridView;
+            string[] stockInfo = ProgramInfo.contentDataGridView;
             List<string> stockIdList = new List<string>();
-            for (int i = 0; i < stockInfor.Length; i++)
+            for (int i = 0; i < stockInfo.Length; i++)
             {
-                stockIdList.Add(stockInfor[i].Split('|')[0]);
+                stockIdList.Add(stockInfo[i].Split('|')[0]);
             }
             List<string> testInfoList = ProgramInfo.GetListTestInfo();
             string appInfo = "";
             for(int i=0; i<stockIdList.Count;i++)
             {
-                int selInde = 0;
-                bool first = false;
+                int selectedIndex = 0;
+                bool found = false;
                 for (int j = 0; j < testInfoList.Count; j++)
                 {
                     if (testInfoList[j].IndexOf("Name") == -1)
@@ -374,22 +374,22 @@ namespace GUI
                     {
                         continue;
                     }
-                    if (first == false)
+                    if (found == false)
                     {
-                        selInde = j;
+                        selectedIndex = j;
                     }
-                    first = true;
+                    found = true;
 
                     double mape = double.Parse(ProgramInfo.GetTagValue(testInfoList[j], "TestingMAPE"));
-                    double mape_ = double.Parse(ProgramInfo.GetTagValue(testInfoList[selInde], "TestingMAPE"));
-                    if (mape_ > mape)
+                    double selectedMape = double.Parse(ProgramInfo.GetTagValue(testInfoList[selectedIndex], "TestingMAPE"));
+                    if (selectedMape > mape)
                     {
-                        selInde = j;                        
+                        selectedIndex = j;                        
                     }
                 }
-                if (first == true)
+                if (found == true)
                 {
-                    string testingName = ProgramInfo.GetTagValue(testInfoList[selInde], "Name");
+                    string testingName = ProgramInfo.GetTagValue(testInfoList[selectedIndex], "Name");
                     ProgramInfo.LoadTestInfo(testingName);
                     //Model
                     string fileName = Path.GetFileName(ProgramInfo.TrainingFile("Model.txt"));
@@ -399,7 +399,7 @@ namespace GUI
                     File.Copy(ProgramInfo.TrainingFile("Scale.txt"), "Model\\App\\" + fileName, true );
 
                     
-                    appInfo += testInfoList[selInde] + "\r\n";
+                    appInfo += testInfoList[selectedIndex] + "\r\n";
                     
                 }
             }
