@@ -22,15 +22,15 @@ namespace GUI
 
         public static void CheckBoxSelectAllStatus(DataGridView dtg, CheckBox ckb)
         {
-            int temp = 0;
+            int uncheckedCount = 0;
             for (int i = 0; i < dtg.Rows.Count; i++)
             {
                 if (dtg.Rows[i].Cells[0].Value.ToString() == "False")
-                    temp++;
+                    uncheckedCount++;
             }
-            if (temp == dtg.Rows.Count)
+            if (uncheckedCount == dtg.Rows.Count)
                 ckb.CheckState = CheckState.Unchecked;
-            else if (temp == 0)
+            else if (uncheckedCount == 0)
                 ckb.CheckState = CheckState.Checked;
             else
                 ckb.CheckState = CheckState.Indeterminate;
@@ -57,7 +57,7 @@ namespace GUI
             ckb.CheckState = CheckState.Unchecked;
         }
 
-        public static string[] GetConTentDataGridView(DataGridView dtg)
+        public static string[] GetContentDataGridView(DataGridView dtg)
         {
             List<string> list = new List<string>();
             for (int i = 0; i < dtg.RowCount; i++)
@@ -72,22 +72,15 @@ namespace GUI
                     list.Add(row);
                 }
             }
-            string[] nameProduct = new string[list.Count];
-            for (int i = 0; i < nameProduct.Length; i++)
-            {
-                nameProduct[i] = list[i];
-            }
-            return nameProduct;
+            return list.ToArray();
         }
         public static void CheckDateTimePickerValue(DateTimePicker dtp)
         {
-            DateTime value = dtp.Value;
-            if (value.DayOfWeek == DayOfWeek.Saturday)
+            if (dtp.Value.DayOfWeek == DayOfWeek.Saturday)
             {
                 dtp.Value = dtp.Value.AddDays(-1);
             }
-            value = dtp.Value;
-            if (value.DayOfWeek == DayOfWeek.Sunday)
+            if (dtp.Value.DayOfWeek == DayOfWeek.Sunday)
             {
                 dtp.Value = dtp.Value.AddDays(1);
             }

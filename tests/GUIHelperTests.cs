@@ -59,7 +59,7 @@ namespace GUI.Tests
         public void ContentJoinsTheCheckedRows()
         {
             ClickCheck(1);
-            Assert.Equal(new[] { "BBB|Stock B" }, GUIHelper.GetConTentDataGridView(_grid));
+            Assert.Equal(new[] { "BBB|Stock B" }, GUIHelper.GetContentDataGridView(_grid));
         }
 
         [Theory]
