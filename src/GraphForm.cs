@@ -24,9 +24,9 @@ namespace GUI
             DoubleBuffered = true;
             foreach (string line in File.ReadAllLines(ProgramInfo.TrainingFile("Predict.txt")))
             {
-                string[] temp = line.Split(',');
-                _actual.Add(double.Parse(temp[1]));
-                _predicted.Add(double.Parse(temp[2]));
+                string[] fields = line.Split(',');
+                _actual.Add(double.Parse(fields[1]));
+                _predicted.Add(double.Parse(fields[2]));
             }
             Paint += GraphForm_Paint;
             Resize += (sender, e) => Invalidate();

@@ -168,12 +168,12 @@ namespace BUS
             string[] lines = File.ReadAllLines(ProcessedFile());
             for (int i = 3; i < lines.Length; i++)
             {
-                string[] temp = lines[i].Split(',');
-                DateTime date = Convert.ToDateTime(temp[0]);
+                string[] fields = lines[i].Split(',');
+                DateTime date = Convert.ToDateTime(fields[0]);
                 if (date >= from.Date && date <= to.Date)
                 {
                     dates.Add(date);
-                    closes.Add(double.Parse(temp[1]));
+                    closes.Add(double.Parse(fields[1]));
                 }
             }
             return new StockData { Dates = dates.ToArray(), Closes = closes.ToArray() };
